@@ -66,7 +66,7 @@ public class AchievViewer : MonoBehaviour {
 	
 	public void setAchiev(int achiev)
 	{
-        PluginScript.Instance.submitAchievement("com.renrivan.com.Animals.achiev" + achiev);
+        PluginScript.Instance.submitAchievement("com.renrivan.game.Animals.achiev" + achiev);
 		
 		if (PlayerPrefs.HasKey("achiev"+achiev))
 		{

@@ -28,11 +28,10 @@ public class GameManager : MonoBehaviour
 	public bool modeSurvival = false;
 	
 	/// <summary>
-	/// Status codes for gameStatus and nextStatus. GAME and RESULT share the value 5, so any test
-	/// for one is also true for the other; a run in RESULT state counts as GAME wherever gameStatus
-	/// == GAME is checked.
+	/// Status codes for gameStatus and nextStatus. GAME is 0, the play state the scrolling objects
+	/// test for.
 	/// </summary>
-	public int GAME = 5;
+	public int GAME = 0;
 	/// <summary>
 	/// Current screen state. It starts at -1, which equals WAITPLAYER.
 	/// </summary>
@@ -782,14 +781,14 @@ public bool mmusiaIsOpen=false;
 				}
 			} else {
 				// Survival moves 1 to 10 levels ahead. When it passes 20 it wraps into the next
-				// world, until NBWORLD is reached. For example, level 15 plus 8 gives 23, which
-				// becomes level 3 of the next world.
+				// world, staying within the last world. For example, level 15 plus 8 gives 23,
+				// which becomes level 3 of the next world.
 				VarsManager2.Instance.level+= 1+(int)(UnityEngine.Random.value*10);
 				
 				if(VarsManager2.Instance.level>=20) {
 					VarsManager2.Instance.level-=20;
 					
-					if(VarsManager2.Instance.world<VarsManager2.Instance.NBWORLD) {
+					if(VarsManager2.Instance.world<VarsManager2.Instance.NBWORLD-1) {
 						VarsManager2.Instance.world++;
 					}
 				}

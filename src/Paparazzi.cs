@@ -133,7 +133,8 @@ public class Paparazzi : MonoBehaviour {
 									scaleTapY = transform.localScale.y;
 									posTapY = transform.localPosition.y;
 									// Hit x and y with a fixed z of -45.
-									Instantiate(prefabPaf, new Vector3(hit.point.x, hit.point.y, -45f), Quaternion.identity);
+									GameObject paf = Instantiate(prefabPaf, new Vector3(hit.point.x, hit.point.y, -45f), Quaternion.identity) as GameObject;
+									paf.GetComponent<Paf>().setPaf(hit.point.x, hit.point.y);
 									SoundManager.Instance.playSound(SoundType.TapPaparazzi);
 									// Saved at once so the count survives the app closing.
 									PlayerPrefs.SetInt("tapPaparazzi", PlayerPrefs.GetInt("tapPaparazzi")+1);

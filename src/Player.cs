@@ -203,6 +203,7 @@ public class Player : MonoBehaviour {
 					bordLevel -= 1;
 	
 					GameObject b = Instantiate (prefabBoom, new Vector3(x, transform.localPosition.y, -45), Quaternion.identity) as GameObject;
+					b.GetComponent<Paf>().setPaf(x, transform.localPosition.y);
 	
 					
 					

@@ -82,10 +82,12 @@ public class ShopManager : MonoBehaviour
 		this.loadInApp();
 		this.loadCanBuySomething();
 		this.setGridShop(PlayerPrefs.GetInt("lastPanelShop"));
+		PluginScript.Instance.InAppTransaction += this.OnInApp;
 	}
 
 	private void OnDestroy()
 	{
+		PluginScript.Instance.InAppTransaction -= this.OnInApp;
 	}
 
 	private void loadCanBuySomething()

@@ -61,9 +61,9 @@ public class VarsManager2 : MonoBehaviour {
 
         int nbr = 0;
         for (int i = 0; i < Instance.listPrixItem.Length; i++) {
-            // Prices of -1 are skipped and a price equal to the balance is not counted. For
-            // example, a balance of 100 with prices {50, 100, -1} gives 1.
-            if (Instance.listPrixItem[i] < tuneBal && Instance.listPrixItem[i] != -1)
+            // Prices of -1 are skipped and a price equal to the balance is counted. For
+            // example, a balance of 100 with prices {50, 100, -1} gives 2.
+            if (Instance.listPrixItem[i] <= tuneBal && Instance.listPrixItem[i] != -1)
                 nbr++;
         }
         if (Instance.listPrixItem.Length == 0)

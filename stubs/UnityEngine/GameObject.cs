@@ -49,23 +49,14 @@ namespace UnityEngine
 				SetFlag(child.gameObject, state);
 		}
 
-		internal bool activeInHierarchy
+		// False for a prefab, which stands outside the scene.
+		public bool activeInHierarchy
 		{
 			get
 			{
 				for (Transform t = transform; t != null; t = t.parent)
-					if (!t.gameObject.activeSelf || t.gameObject.destroyed) return false;
+					if (!t.gameObject.activeSelf || t.gameObject.destroyed || t.gameObject.prefab) return false;
 				return true;
-			}
-		}
-
-		internal bool isPrefab
-		{
-			get
-			{
-				for (Transform t = transform; t != null; t = t.parent)
-					if (t.gameObject.prefab) return true;
-				return false;
 			}
 		}
 

@@ -60,7 +60,7 @@ namespace UnityEngine
 			foreach (GameObject go in Engine.Objects)
 			{
 				Collider col = go.GetComponent<Collider>();
-				if (col == null || !col.enabled || !go.activeInHierarchy || go.isPrefab || (layerMask & (1 << go.layer)) == 0) continue;
+				if (col == null || !col.enabled || !go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0) continue;
 				float t = ray.direction.z == 0 ? 0 : -ray.origin.z / ray.direction.z;
 				hit.point = ray.origin + ray.direction * t;
 				hit.collider = col;
