@@ -8,6 +8,7 @@ public static class Scenes
 	{
 		Engine.RegisterScene("scene_loading", Loading);
 		Engine.RegisterScene("scene_menu", Menu);
+		Engine.RegisterScene("scene_jeu2", Game);
 		Engine.RegisterScene("scene_tools", Tools);
 	}
 
@@ -70,6 +71,20 @@ public static class Scenes
 	public static UIFont Font(string name)
 	{
 		return Prefab(name).AddComponent<UIFont>();
+	}
+
+	// A prefab holding a sprite, the kind of piece the game's scripts copy and place themselves.
+	public static GameObject SpritePrefab(string name, string spriteName = "")
+	{
+		GameObject go = Prefab(name);
+		go.AddComponent<UISprite>().spriteName = spriteName;
+		return go;
+	}
+
+	public static GameObject At(GameObject go, float x, float y)
+	{
+		go.transform.localPosition = new Vector3(x, y, 0);
+		return go;
 	}
 
 	static GameObject MainCamera()
@@ -369,5 +384,233 @@ public static class Scenes
 		it.boutonBuy = Button("boutonBuy", tile, tile, "setBuy");
 		it.labelBuy = Text("labelBuy", it.boutonBuy, "buy").gameObject;
 		return tile;
+	}
+
+	// ---- scene_jeu2 ----
+
+	// The play field is in world units (panels at scale 1 on the origin, the camera showing 1.6 by 2.4
+	// to each side); the interface panels are in the kit's pixels.
+	static void Game()
+	{
+		Services();
+		GameObject cam = MainCamera();
+		cam.AddComponent<RumbleCam>().cam = cam.GetComponent<Camera>();
+		GameObject manager = Obj("gameManager");
+		GameManager gm = manager.AddComponent<GameManager>();
+		GameObject fin = Obj("animFinManager");
+		AnimFinManager af = fin.AddComponent<AnimFinManager>();
+
+		// play field, back to front
+		GameObject game = gm.panelGAME = Obj("panelGAME");
+		gm.background = Obj("background", game);
+		gm.background.AddComponent<UITexture>();
+		gm.atlasBG = new Texture[5];
+		for (int i = 0; i < 5; i++) gm.atlasBG[i] = new Texture { name = "bg_" + (i + 1) };
+		gm.panelG = Obj("panelG", game);
+		gm.panelF = Obj("panelF", game);
+		gm.panelE = Obj("panelE", game);
+		gm.panelDb = Obj("panelDb", game);
+		gm.panelD = Obj("panelD", game);
+		gm.panelC = Obj("panelC", game);
+		gm.panelB = Obj("panelB", game);
+		gm.panelA = Obj("panelA", game);
+		GameObject touch = Obj("touchSurface", game);
+		touch.layer = 11;
+		touch.transform.localScale = new Vector3(3.2f, 4.8f, 1);
+		touch.AddComponent<BoxCollider>();
+		gm.spriteBlank = FullScreen("spriteBlank", game, "blank");
+		gm.spriteBlank2 = FullScreen("spriteBlank2", game, "blank_tempete");
+		gm.flecheG = At(Sprite("flecheG", game, "fleche_tuto").gameObject, -1, -0.8f);
+		gm.flecheD = At(Sprite("flecheD", game, "fleche_tuto").gameObject, 1, -0.8f);
+
+		// score bar
+		GameObject score = gm.panelSCORE = Obj("panelSCORE");
+		gm.spriteGrossePiece = Sprite("spriteGrossePiece", score, "piece_3");
+		gm.goPieceDeco = At(gm.spriteGrossePiece.gameObject, -280, 440);
+		gm.labelGold = At(Label("labelGold", score, "0").gameObject, -220, 440);
+		gm.goTextLevel = At(Label("goTextLevel", score).gameObject, 0, 440);
+		gm.labelDist = At(Label("labelDist", score).gameObject, 200, 440);
+		gm.labelMiss = Text("labelMiss", score, "miss");
+		gm.labelMiss.gameObject.active = false;
+		gm.panelStar = At(Obj("panelStar", score), -60, 390);
+		GameObject pancarte = gm.panelPancarte = At(Obj("panelPancarte", score), 200, 390);
+		Sprite("spritePancarte", pancarte, "pancarte_high_score");
+		Text("titleBestDistance", pancarte, "bestDistance");
+		gm.labelBestDist = Label("labelBestDist", pancarte);
+		pancarte.SetActiveRecursively(false);
+
+		// in-game buttons
+		GameObject buttons = gm.panelGAMEBUTTON = Obj("panelGAMEBUTTON");
+		gm.goButtonPause = At(Button("goButtonPause", buttons, manager, "setPAUSE", "pause"), 280, 440);
+		gm.goButtonSonMusic = At(Button("goButtonSonMusic", buttons, manager, "toggleMusicSon"), 280, 340);
+		gm.spriteMusicSon = Sprite("spriteMusicSon", gm.goButtonSonMusic, "btn_volume_on").gameObject;
+
+		// pause
+		GameObject pause = gm.panelPAUSE = Obj("panelPAUSE");
+		Text("titlePause", pause, "pause");
+		Button("btnResume", pause, manager, "setRESUME", "resume");
+		Button("btnPauseHome", pause, manager, "setHOME", "home");
+		Button("btnMore", pause, manager, "setMore", "btnMoreGames");
+		Button("btnRate", pause, manager, "goRate", "rate");
+		pause.SetActiveRecursively(false);
+
+		// win, its stars popping in
+		GameObject win = gm.panelWIN = af.panelWin = Obj("panelWIN");
+		Text("titleWin", win, "win");
+		af.spriteEtoileA = Sprite("spriteEtoileA", win, "star_on");
+		af.spriteEtoileB = Sprite("spriteEtoileB", win, "star_on");
+		af.spriteEtoileC = Sprite("spriteEtoileC", win, "star_on");
+		At(af.spriteEtoileA.gameObject, -120, 100);
+		At(af.spriteEtoileB.gameObject, 0, 130);
+		At(af.spriteEtoileC.gameObject, 120, 100);
+		Button("btnNext", win, manager, "goNext", "next");
+		Button("btnWinReplay", win, manager, "goReplay", "replay");
+		Button("btnWinHome", win, manager, "setHOME", "home");
+		Button("btnWinShop", win, manager, "setSHOP", "btnShop");
+		win.SetActiveRecursively(false);
+
+		// game over; the chest screen shows over it the first time on a level
+		GameObject over = gm.panelGAMEOVER = Obj("panelGAMEOVER");
+		Text("titleGameOver", over, "gameOver");
+		af.btnOverReplay = Button("btnOverReplay", over, manager, "goReplay", "replay");
+		af.btnOverHome = Button("btnOverHome", over, manager, "setHOME", "home");
+		af.btnOverShop = Button("btnOverShop", over, manager, "setSHOP", "btnShop");
+		over.SetActiveRecursively(false);
+
+		GameObject coffre = gm.panelCOFFRE = Obj("panelCOFFRE");
+		af.blackCoffre = Sprite("blackCoffre", coffre, "black");
+		af.labelHereIsGift = At(Text("labelHereIsGift", coffre, "hereIsGift").gameObject, 0, 250).GetComponent<UILabel>();
+		af.coffreA = Chest("coffreA", coffre, fin, "goCoffreA", -200);
+		af.coffreB = Chest("coffreB", coffre, fin, "goCoffreB", 0);
+		af.coffreC = Chest("coffreC", coffre, fin, "goCoffreC", 200);
+		af.effetCoffre = Sprite("effetCoffre", coffre, "effet_coffre");
+		af.labelGift = At(Label("labelGift", coffre).gameObject, 0, 150).GetComponent<UILabel>();
+		GameObject ok = At(Button("btnOkCoffre", coffre, fin, "goOkCoffre", "ok"), 0, -250);
+		af.btnOkCoffre = ok.AddComponent<UIButton>();
+		coffre.SetActiveRecursively(false);
+
+		// survival result
+		GameObject result = gm.panelRESULT = Obj("panelRESULT");
+		af.labelResult = Text("labelResult", result, "result").gameObject;
+		af.labelNewRecord = Text("labelNewRecord", result, "newRecord").gameObject;
+		af.labelGoldSurvival = Label("labelGoldSurvival", result);
+		af.labelDistSurvival = Label("labelDistSurvival", result);
+		af.labelScoreSurvival = Label("labelScoreSurvival", result);
+		af.labelTotalSurvival = Label("labelTotalSurvival", result);
+		Button("btnReplaySurvival", result, manager, "goReplaySurvival", "replay");
+		Button("btnResultHome", result, manager, "setHOME", "home");
+		Button("btnResultShop", result, manager, "setSHOP", "btnShop");
+		Button("btnShare", result, manager, "setShare", "btnShare");
+		result.SetActiveRecursively(false);
+
+		gm.panelDIALOG = Dialog(manager, "yesDIALOG", "closeDIALOG");
+		gm.panelAchiev = AchievPopup();
+		gm.spriteFade = FullScreen("spriteFade", null, "black");
+		gm.spriteFade.active = true;
+
+		// prefabs
+		GameObject particule = SpritePrefab("prefabParticule", "flocon_2");
+		Particule pa = particule.AddComponent<Particule>();
+		pa.sprite = particule.GetComponent<UISprite>();
+		af.prefabParticule = particule;
+		GameObject paf = SpritePrefab("prefabPaf", "paf");
+		paf.AddComponent<Paf>();
+
+		GameObject player = gm.prefabPlayer = SpritePrefab("prefabPlayer", "barreM");
+		player.tag = "pasSuppr";
+		Player pl = player.AddComponent<Player>();
+		pl.bord = SpritePrefab("bord", "bordD_1");
+		pl.prefabParticule = particule;
+		pl.prefabBoom = paf;
+
+		GameObject dot = gm.prefabDotEffet = Prefab("prefabDotEffet");
+		DotEffectText dt = dot.AddComponent<DotEffectText>();
+		dt.label = Label("label", dot);
+		dt.sprite = Sprite("sprite", dot);
+
+		GameObject animal = gm.prefabAnimal = SpritePrefab("prefabAnimal", "Lion_Idle_1");
+		Animal an = animal.AddComponent<Animal>();
+		an.atlasLion = Atlas("atlasLion"); an.atlasPanda = Atlas("atlasPanda"); an.atlasElephant = Atlas("atlasElephant");
+		an.atlasPanther = Atlas("atlasPanther"); an.atlasGirafe = Atlas("atlasGirafe"); an.atlasPingouin = Atlas("atlasPingouin");
+		an.prefabDotEffet = dot;
+		an.prefabEffetMagnet = SpritePrefab("prefabEffetMagnet", "effet_aimant");
+		an.prefabEffetMagnet.AddComponent<EffetMagnet>();
+		an.prefabEffetShield = SpritePrefab("prefabEffetShield", "effet_bouclier");
+		an.prefabEffetShield.AddComponent<EffetShield>();
+		an.prefabEffetConfusion = SpritePrefab("prefabEffetConfusion", "effet_confusion");
+		an.prefabEffetConfusion.AddComponent<EffetConfusion>();
+		an.prefabEffetHurlement = SpritePrefab("prefabEffetHurlement", "onde_hurlement");
+		an.prefabEffetHurlement.AddComponent<EffetHurlement>();
+
+		GameObject paparazzi = SpritePrefab("prefabPaparazzi", "paparazzi");
+		paparazzi.AddComponent<Paparazzi>().prefabPaf = paf;
+		gm.prefabPiece = SpritePrefab("prefabPiece", "piece_1");
+		gm.prefabPiece.AddComponent<Item>().prefabPaparazzi = paparazzi;
+
+		// Scenery is kept by GameManager.init's sweep, as its decor chains go on across replays;
+		// the record sign drops the tag itself.
+		UIAtlas atlasOther = Atlas("atlasOther");
+		UIAtlas atlasDecor2 = Atlas("atlasDecor2");
+		GameObject decor = gm.prefabDecor = SpritePrefab("prefabDecor");
+		decor.tag = "pasSuppr";
+		Decor de = decor.AddComponent<Decor>();
+		de.atlasOther = atlasOther;
+		de.atlasDecor2 = atlasDecor2;
+		GameObject decorText = gm.prefabDecorText = Prefab("prefabDecorText");
+		decorText.tag = "pasSuppr";
+		decorText.AddComponent<UILabel>();
+		de = decorText.AddComponent<Decor>();
+		de.atlasOther = atlasOther;
+		de.atlasDecor2 = atlasDecor2;
+
+		GameObject attention = SpritePrefab("prefabAttention", "attention");
+		attention.AddComponent<scriptAttention>();
+		gm.prefabRocher = SpritePrefab("prefabRocher", "rocher");
+		gm.prefabRocher.AddComponent<Rocher>().prefabAttention = attention;
+		gm.prefabPrison = SpritePrefab("prefabPrison", "prison");
+		gm.prefabPrison.AddComponent<Prison>().prefabAttention = attention;
+		gm.prefabPlatform = SpritePrefab("prefabPlatform", "plateforme_1");
+		gm.prefabPlatform.AddComponent<Platform>();
+		gm.prefabFeuille = SpritePrefab("prefabFeuille", "feuille_1");
+		gm.prefabFeuille.AddComponent<Feuille>();
+
+		gm.prefabBarrage = Prefab("prefabBarrage");
+		GameObject nuage = SpritePrefab("prefabNuage", "nuage");
+		nuage.AddComponent<Nuage>();
+		gm.prefabBarrage.AddComponent<Barrage>().prefabNuage = nuage;
+
+		// The bar and its cursor stay on panelA across replays, with the progress object that moves them.
+		gm.prefabBarreProgression = SpritePrefab("prefabBarre", "barre_progression");
+		gm.prefabBarreProgression.tag = "pasSuppr";
+		gm.prefabCurseur = SpritePrefab("prefabCurseur", "curseur");
+		gm.prefabCurseur.tag = "pasSuppr";
+		gm.prefabProgresseur = Prefab("prefabProgresseur");
+		Progresseur pr = gm.prefabProgresseur.AddComponent<Progresseur>();
+		pr.prefabBarre = gm.prefabBarreProgression;
+		pr.prefabCurseur = gm.prefabCurseur;
+
+		gm.prefabBarreFin = SpritePrefab("prefabBarreFin", "barre_fin");
+		gm.prefabBarreFin.AddComponent<scriptBarreFin>().sprite = gm.prefabBarreFin.GetComponent<UISprite>();
+		gm.prefabPetiteStar = SpritePrefab("prefabPetiteStar", "petite_etoile_off");
+		gm.prefabPetiteStar.AddComponent<EffetStar>();
+	}
+
+	// A sprite covering the screen, built hidden: flashes, tints and the fade.
+	static GameObject FullScreen(string name, GameObject parent, string spriteName)
+	{
+		UISprite s = Sprite(name, parent, spriteName);
+		s.transform.localScale = new Vector3(3.2f, 4.8f, 1);
+		s.alpha = 0;
+		s.gameObject.active = false;
+		return s.gameObject;
+	}
+
+	// A chest: a button whose tweenTarget carries the chest's sprite.
+	static UIButton Chest(string name, GameObject parent, GameObject target, string functionName, float x)
+	{
+		GameObject go = At(Button(name, parent, target, functionName), x, 0);
+		UIButton b = go.AddComponent<UIButton>();
+		b.tweenTarget = Sprite("spriteCoffre", go, "coffre_lock").gameObject;
+		return b;
 	}
 }
