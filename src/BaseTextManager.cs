@@ -88,7 +88,7 @@ public class BaseTextManager : MonoBehaviour {
 	 }
 	static string _filename = string.Empty;
 	static string lang = "en";
-	public static string GetLang(){return lang;}
+	public static string GetLang(){GetInstance(); return lang;}
 	private static BaseTextManager Instance {
 		get {
 			// The singleton is created lazily on first use. The language file loads only if a file

@@ -179,7 +179,8 @@ public class SaveManager : MonoBehaviour
 			string key = pieces[0];
 			nb = int.Parse(pieces[1]);
 			if(key.StartsWith("lvl_")){
-				if(nb>PlayerPrefs.GetInt(key)){
+				// A level won with no star is stored as 0, so a missing key takes it too.
+				if(!PlayerPrefs.HasKey(key) || nb>PlayerPrefs.GetInt(key)){
 					PlayerPrefs.SetInt(key,nb);
 				}else if(nb<PlayerPrefs.GetInt(key)){
 					cloudToSend =true;
