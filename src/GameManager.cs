@@ -525,6 +525,7 @@ public class GameManager : MonoBehaviour
 		achievSurvival3 = false;
 		achievNoChance1 = false;
 		achievNoChance2 = false;
+		hasCollectedSomething = false;
 
 		// Brief input lock after a (re)start, checked through canTouchAfterResume.
 		timeAfterResume = 0.5f;

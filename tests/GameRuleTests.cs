@@ -15,7 +15,7 @@ public class GameRuleTests
 	static ItemLevelParser[] Pack(int world, int level, out int bg)
 	{
 		using var r = new BinaryReader(File.OpenRead(Path.Combine(AppContext.BaseDirectory, "Resources", "world" + world + ".txt.bytes")));
-		int n = r.ReadUInt16();
+		r.ReadUInt16();
 		for (int i = 0; ; i++)
 		{
 			r.ReadUInt32();

@@ -147,7 +147,9 @@ public class GameTests
 		Assert.Equal(-1.4f, lion.vel.x, 3);
 		Assert.True(GamePlay.GuardUntil(40, () => GamePlay.Status == Gm.WIN));
 		Assert.True(Gm.scrollYdone >= GamePlay.End);
-		Assert.NotNull(Harness.Obj("prefabBarreFin(Clone)"));
+		Transform bar = Harness.Obj("prefabBarreFin(Clone)").transform;
+		Assert.True(bar.parent == Gm.panelE.transform);
+		Assert.Equal(2 * Gm.limMonde, bar.localScale.x);
 		Assert.Equal(3, lion.getStatus());
 		Assert.Equal(lion.transform.localScale.y / 2, GamePlay.Pos(lion).y, 3);
 		Assert.True(PlayerPrefs.GetInt("nbrRebond") >= 10);
@@ -367,6 +369,7 @@ public class GameTests
 		int units = (int)(Gm.distanceSurvival + 0.5f), gold = GamePlay.Get<int>(Gm, "gold");
 		int total = gold + GamePlay.Get<int>(Gm, "score") + units * 10;
 		Assert.True(Harness.Obj("labelNewRecord").active);
+		Assert.False(Harness.Obj("labelResult").active);
 		Harness.Run("wait 3");
 		Assert.Equal("" + gold, Harness.Label("labelGoldSurvival"));
 		Assert.Equal(units + " x10", Harness.Label("labelDistSurvival"));
@@ -388,6 +391,10 @@ public class GameTests
 	{
 		GamePlay.Enter(0, 0, "nbrRebond=99", "tapPaparazzi=9", "deJustesse=4");
 		Assert.True(GamePlay.GuardUntil(3, () => GamePlay.Achieved(25)));
+		// A run that collected something does not count against the next one.
+		Gm.setHasCollectedSomething();
+		Gm.goReplay();
+		Harness.Run("wait 1");
 		Harness.Run("set gameManager distanceSurvival 100.5");
 		GamePlay.Guard();
 		GamePlay.Guard();
