@@ -9,7 +9,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Vector3 point;
-		public Collider collider;
 	}
 
 	// Orthographic over the 640x960 screen: orthographicSize world units from the centre to the top edge.
@@ -29,7 +28,7 @@ namespace UnityEngine
 		}
 
 		public int pixelHeight { get { return (int)(Screen.height * rect.height); } }
-		public int pixelWidth { get { return (int)(Screen.width * rect.width); } }
+		int pixelWidth { get { return (int)(Screen.width * rect.width); } }
 		float UnitsPerPixel { get { return orthographicSize * 2 / pixelHeight; } }
 
 		public Vector3 ScreenToWorldPoint(Vector3 p)
@@ -63,7 +62,6 @@ namespace UnityEngine
 				if (col == null || !col.enabled || !go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0) continue;
 				float t = ray.direction.z == 0 ? 0 : -ray.origin.z / ray.direction.z;
 				hit.point = ray.origin + ray.direction * t;
-				hit.collider = col;
 				return true;
 			}
 			return false;

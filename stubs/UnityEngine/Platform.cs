@@ -50,7 +50,7 @@ namespace UnityEngine
 		public static Touch GetTouch(int index) { return touch.Value; }
 	}
 
-	// Ints, floats and strings kept in one text file, a line a key: kind, key and value separated by tabs.
+	// Ints and floats kept in one text file, a line a key: kind, key and value separated by tabs.
 	public static class PlayerPrefs
 	{
 		static Dictionary<string, (char, string)> values;
@@ -81,7 +81,6 @@ namespace UnityEngine
 		public static void DeleteAll() { Values.Clear(); }
 		public static void SetInt(string key, int value) { Values[key] = ('i', value.ToString(CultureInfo.InvariantCulture)); }
 		public static void SetFloat(string key, float value) { Values[key] = ('f', value.ToString("R", CultureInfo.InvariantCulture)); }
-		public static void SetString(string key, string value) { Values[key] = ('s', value); }
 		public static int GetInt(string key, int defaultValue = 0)
 		{
 			return Values.TryGetValue(key, out var v) && v.Item1 == 'i' ? int.Parse(v.Item2, CultureInfo.InvariantCulture) : defaultValue;
@@ -89,10 +88,6 @@ namespace UnityEngine
 		public static float GetFloat(string key, float defaultValue = 0)
 		{
 			return Values.TryGetValue(key, out var v) && v.Item1 == 'f' ? float.Parse(v.Item2, CultureInfo.InvariantCulture) : defaultValue;
-		}
-		public static string GetString(string key, string defaultValue = "")
-		{
-			return Values.TryGetValue(key, out var v) && v.Item1 == 's' ? v.Item2 : defaultValue;
 		}
 		public static void Save()
 		{

@@ -30,7 +30,6 @@ namespace UnityEngine
 		}
 
 		public int GetChildCount() { return children.Count; }
-		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 	}
 }

@@ -88,13 +88,11 @@ namespace UnityEngine
 	{
 		public static float deltaTime = 1f / 30f;
 		public static float fixedDeltaTime = 0.02f;
-		public static float time;
 	}
 
 	public static class Debug
 	{
 		public static int errorCount;
-		public static void Log(object message) { Console.WriteLine(message); }
 		public static void LogError(object message) { errorCount++; Console.Error.WriteLine("error: " + message); }
 	}
 
