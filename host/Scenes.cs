@@ -177,7 +177,7 @@ public static class Scenes
 	{
 		Services();
 		MainCamera();
-		Sprite("background", null, "bg_menu").gameObject.AddComponent<UITiledSprite>();
+		Obj("background").AddComponent<UITiledSprite>().spriteName = "bg_menu";
 		GameObject menus = Obj("menusManager");
 		MenusManager mm = menus.AddComponent<MenusManager>();
 		GameObject shop = Obj("shopManager");
