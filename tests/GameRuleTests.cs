@@ -95,6 +95,9 @@ public class GameRuleTests
 		Assert.Equal(Gm.GAME, GamePlay.Status);
 		// The rock breaks one level of the paddle's edges (itemShop_6: one spare).
 		Assert.Equal(2, Engine.Objects.Count(go => go.name == "bord(Clone)" && go.GetComponent<UISprite>().spriteName == "bordD_2"));
+		// The hit leaves its mark on panelA for a moment.
+		Assert.True(GamePlay.GuardUntil(4, () => Harness.Obj("prefabPaf(Clone)") != null));
+		Assert.Equal(Gm.panelA.transform, Harness.Obj("prefabPaf(Clone)").transform.parent);
 		Assert.True(GamePlay.GuardUntil(4, () => rock == null));
 		Assert.Equal(2, Engine.Objects.Count(go => go.name == "bord(Clone)" && go.GetComponent<UISprite>().spriteName == "bordD_1"));
 		Assert.True(Gm.goPlayer.active);

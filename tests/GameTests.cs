@@ -405,6 +405,10 @@ public class GameTests
 		Assert.True(GamePlay.WaitUntil(1, () => photo.localScale.y > 2 && photo.localPosition.y >= -Gm.limMondeV + photo.localScale.y / 2 - 0.001f));
 		Harness.Run("touch " + GamePlay.Px(photo.localPosition.x, -1f));
 		Assert.Equal(10, PlayerPrefs.GetInt("tapPaparazzi"));
+		// The tap's mark stays a moment where the finger hit.
+		Transform paf = Harness.Obj("prefabPaf(Clone)").transform;
+		Assert.Equal(Gm.panelA.transform, paf.parent);
+		Assert.Equal(1.2f, paf.localScale.x);
 		Assert.True(GamePlay.Achieved(32));
 		// A rock falls past the paddle, moved aside at the last moment.
 		Assert.True(GamePlay.GuardUntil(2, () => GamePlay.Jumpers[0].vel.y > 4.5f));
