@@ -17,9 +17,7 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object") { }
 
-		public GameObject(string name) : this(name, true) { }
-
-		internal GameObject(string name, bool wake)
+		public GameObject(string name)
 		{
 			this.name = name;
 			transform = new Transform();

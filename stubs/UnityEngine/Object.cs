@@ -53,7 +53,7 @@ namespace UnityEngine
 
 		static GameObject CopyTree(GameObject source, Transform parent, Dictionary<object, object> map)
 		{
-			var go = new GameObject(source.name, false);
+			var go = new GameObject(source.name);
 			go.tag = source.tag;
 			go.layer = source.layer;
 			go.activeSelf = source.activeSelf;
