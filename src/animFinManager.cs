@@ -45,8 +45,7 @@ public class AnimFinManager : MonoBehaviour {
 			if( GameManager.Instance.getStatus() == GameManager.Instance.RESULT || GameManager.Instance.getStatus() == GameManager.Instance.WIN){
 				GameManager.Instance.cptAsk4Rate = 0;
 				if( !PlayerPrefs.HasKey("yesAsk4Rate") ){
-					GameManager.Instance.panelDIALOG.SetActiveRecursively(true);
-					GameManager.Instance.panelDIALOG.GetComponent<scriptDialog>().showDialog(BaseTextManager.GetText("wantToRate"), (int)0);
+					GameManager.Instance.setDIALOGrating();
 				}
 			}
 		}

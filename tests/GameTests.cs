@@ -312,7 +312,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void RatingIsAskedOnTheFifthRunsResultAndYesIsRemembered()
+	public void RatingIsAskedOnTheFifthRunsResultNoKeepsTheScreenAndYesIsRemembered()
 	{
 		GamePlay.Enter(0, -1, "lvl_0_19=3");
 		for (int run = 1; run <= 5; run++)
@@ -325,6 +325,12 @@ public class GameTests
 			if (run < 5) { Harness.Run("click btnReplaySurvival"); Harness.Run("wait 0.5"); }
 		}
 		Assert.Contains("[btnYes: Yes] [btnNo: No]", Harness.Screen);
+		Harness.Run("click btnNo");
+		Harness.Run("wait 0.5");
+		Assert.Equal(Gm.RESULT, GamePlay.Status);
+		Assert.False(Gm.panelDIALOG.active);
+		Harness.Run("set gameManager cptAsk4Rate 5");
+		Harness.Run("wait 0.1");
 		Harness.Run("click btnYes");
 		Assert.Contains("open URL https://store.example/rate-app", Harness.Output);
 		Assert.Equal(1, PlayerPrefs.GetInt("yesAsk4Rate"));
