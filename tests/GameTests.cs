@@ -180,6 +180,7 @@ public class GameTests
 		Assert.Equal("2", Harness.Label("labelGold"));
 		GamePlay.Catch(10);
 		Assert.True(lion.isShield());
+		GamePlay.Guard();
 		Assert.Equal(GamePlay.Pos(lion).x, GamePlay.Pos(Harness.Obj("prefabEffetShield(Clone)").transform).x, 3);
 		GamePlay.Catch(14);
 		Assert.True(lion.isConfusion());

@@ -107,22 +107,27 @@ public class StartTests
 	[Fact]
 	public void PluginCallbacksReachCloudShopAndAppOfTheDay()
 	{
-		Harness.Home();
-		MyEventHandler h = Harness.Find<MyEventHandler>("plugin");
-		Harness.Cloud("laTune/700");
-		h.GameServices_onSignInSucceeded();
+		System.Environment.SetEnvironmentVariable("PLUGINAPPOFTHEDAY", "app42");
+		Harness.Start("scene_loading");
+		Harness.Cloud("laTune/700", "lvl_0_0/2");
+		Harness.Until("scene_menu");
+		int loaded = 0;
+		PluginScript.Instance.CloudFinish += () => loaded++;
+		Harness.Run("wait 2");
+		System.Environment.SetEnvironmentVariable("PLUGINAPPOFTHEDAY", null);
+		// Once by the save manager, once by the plugin's sign-in.
+		Assert.Equal(2, loaded);
 		Assert.Equal(700, PlayerPrefs.GetInt("laTune"));
-		h.GameServices_onStateLoaded(0, 0, Encoding.UTF8.GetBytes("lvl_0_0/2\n"));
 		Assert.Equal(2, PlayerPrefs.GetInt("lvl_0_0"));
 		Assert.Equal("2/60", Harness.Label("labelNbEtoile"));
 		var seen = new List<string>();
 		PluginScript.Instance.InAppTransaction += (buy, type, id) => seen.Add(buy + " " + type + " " + id);
-		h.Inapp_onPurchase(new PurchaseDetails { productId = "p1", purchaseState = "1" });
-		h.Inapp_onPurchaseDetails(new List<PurchaseDetails> { new PurchaseDetails { productId = "p2", purchaseState = "0" } });
+		PluginScript.Instance.showBuyFeature("p1", "", "", "");
+		Harness.Find<MyEventHandler>("plugin").Inapp_onPurchaseDetails(new List<PurchaseDetails> { new PurchaseDetails { productId = "p2", purchaseState = "0" } });
 		Assert.Equal(new[] { "False InAppFailed p1", "True InAppBuyed p2" }, seen);
-		h.Mmusia_AppOfTheDayReady("app42");
 		Harness.Run("click btnAppOfTheDayAndroid");
-		Assert.Contains("plugin: appOfTheDay app42", Harness.Output);
+		Harness.Run("click btnAppOfTheDayAndroid");
+		Assert.Equal(2, Harness.Output.Split("plugin: appOfTheDay app42\n").Length - 1);
 		Assert.Equal(0, Debug.errorCount);
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the vendor's mobile-services plugin: analytics, ads, sharing and game services print a line; cloud save keeps a file; billing is never paid.
+// Stand-in for the vendor's mobile-services plugin: analytics, ads, sharing and game services print a line; sign-in, the cloud file's state and the app of the day reach the scene's handler; billing is never paid.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -30,6 +30,16 @@ public class PluginScript : MonoBehaviour
 		}
 		instance = this;
 		DontDestroyOnLoad(gameObject);
+	}
+
+	// As on a device once the plugin has started: sign-in succeeds, and the app of the day named by PLUGINAPPOFTHEDAY (if any) is ready.
+	void Start()
+	{
+		EventHandler handler = FindHandler();
+		if (handler == null) return;
+		handler.GameServices_onSignInSucceeded();
+		string app = Environment.GetEnvironmentVariable("PLUGINAPPOFTHEDAY");
+		if (!string.IsNullOrEmpty(app)) handler.Mmusia_AppOfTheDayReady(app);
 	}
 
 	static void Print(string name, params object[] args)
@@ -75,8 +85,12 @@ public class PluginScript : MonoBehaviour
 		File.WriteAllText(CloudPath, text.ToString());
 	}
 
-	// Sends every stored pair as "key/value", then tells that the cloud is done.
-	public void initCloud() { Send(ReadCloud()); }
+	// The cloud file's text reaches the scene's handler as the loaded state.
+	public void initCloud()
+	{
+		EventHandler handler = FindHandler();
+		if (handler != null) handler.GameServices_onStateLoaded(0, 0, File.Exists(CloudPath) ? File.ReadAllBytes(CloudPath) : new byte[0]);
+	}
 
 	public void DataCloud(byte[] data)
 	{
