@@ -49,6 +49,8 @@ public static class Program
 				GameObject button = Clickable(w[1], w.Length > 2 ? int.Parse(w[2]) : 1);
 				if (button == null) return "no clickable " + w[1];
 				button.SendMessage("OnClick");
+				// The click belongs to a frame: what it destroyed is gone before the next one.
+				Engine.EndOfFrame();
 				Run(1);
 				return "";
 			case "key":
@@ -135,7 +137,8 @@ public static class Program
 				if (f == null) continue;
 				if (w[0] == "get") return w[1] + "." + w[2] + " = " + Format(f.GetValue(c));
 				Type t = f.FieldType;
-				object v = t.IsEnum ? Enum.Parse(t, w[3]) : t == typeof(string) ? string.Join(" ", w, 3, w.Length - 3) : Convert.ChangeType(w[3], t, CultureInfo.InvariantCulture);
+				string text = string.Join(" ", w, 3, w.Length - 3);
+				object v = t.IsEnum ? Enum.Parse(t, w[3]) : t == typeof(string) ? text : text.StartsWith("(") ? Vector(text, t) : Convert.ChangeType(w[3], t, CultureInfo.InvariantCulture);
 				f.SetValue(c, v);
 				return w[1] + "." + w[2] + " = " + Format(v);
 			}
@@ -143,6 +146,14 @@ public static class Program
 		return "no field " + w[2] + " on " + w[1];
 	}
 
+	// A vector in the form get prints it: (x, y) or (x, y, z).
+	static object Vector(string text, Type t)
+	{
+		float[] n = Array.ConvertAll(text.Trim('(', ')').Split(','), p => float.Parse(p, CultureInfo.InvariantCulture));
+		return t == typeof(Vector2) ? new Vector2(n[0], n[1]) : (object)new Vector3(n[0], n[1], n[2]);
+	}
+
+	// Lists item by item; a value that has no text of its own (a Rect, a list's entry) by its public fields.
 	static string Format(object v)
 	{
 		if (v is System.Collections.IEnumerable e && !(v is string))
@@ -150,6 +161,12 @@ public static class Program
 			var parts = new List<string>();
 			foreach (object o in e) parts.Add(Format(o));
 			return "[" + string.Join(", ", parts) + "]";
+		}
+		if (v != null && v.ToString() == v.GetType().ToString())
+		{
+			var fields = new List<string>();
+			foreach (FieldInfo f in v.GetType().GetFields()) fields.Add(f.Name + ": " + Format(f.GetValue(v)));
+			return "{" + string.Join(", ", fields) + "}";
 		}
 		return Convert.ToString(v, CultureInfo.InvariantCulture);
 	}

@@ -13,7 +13,8 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static string loadedLevelName = "";
-		public static SystemLanguage systemLanguage = SystemLanguage.English;
+		// The machine's language, as a device reports it: French where LANG starts with "fr", else English.
+		public static SystemLanguage systemLanguage = (Environment.GetEnvironmentVariable("LANG") ?? "").StartsWith("fr") ? SystemLanguage.French : SystemLanguage.English;
 		public static void LoadLevel(string name) { Engine.RequestScene(name); }
 		public static void LoadLevelAsync(string name) { Engine.RequestScene(name); }
 		public static void OpenURL(string url) { Console.WriteLine("open URL " + url); }
