@@ -313,7 +313,7 @@ public class Animal : MonoBehaviour
 						}// in x
 					}// up x
 				}
-				lastXAntiTeleport = -1;
+				lastXAntiTeleport = Mathf.Infinity;
 			} else {
 				lastXAntiTeleport = transform.localPosition.x;
 			}

@@ -50,10 +50,10 @@ public class Barrage : MonoBehaviour
 	}
 	
 	public void destroyCouche(){
-		// The list is never cleared, so it keeps the Nuage components of earlier layers.
 		foreach (Nuage n in nuages) {
 			n.setState(3);
 		}
+		nuages.Clear();
 		couche = false;
 	}
 }

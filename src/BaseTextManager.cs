@@ -180,10 +180,14 @@ public class BaseTextManager : MonoBehaviour {
 			}
 			else if (currentMsgId != null && currentMsgStr != null) {
 				extendMsgStr=false;
-				textTable.Add (currentMsgId, currentMsgStr);
+				textTable [currentMsgId] = currentMsgStr;
 				currentMsgStr = null;
 				currentMsgId = null;
 			}
+		}
+		// A file that ends on its last msgstr line has no later line to store that pair.
+		if (currentMsgId != null && currentMsgStr != null) {
+			textTable [currentMsgId] = currentMsgStr;
 		}
 		return true;
 	}
@@ -209,9 +213,9 @@ public class BaseTextManager : MonoBehaviour {
 	/// <summary>
 	/// lng is never read; this overload behaves like the one-argument version.
 	/// </summary>
-	public static string GetText (string key, string lng)
+	public static string GetText (string key0, string lng)
 	{
-		key = key.Replace ("\n", "\\n");
+		string key = key0.Replace ("\n", "\\n");
 
 		BaseTextManager tmpinstance=GetInstance();
 
@@ -221,6 +225,6 @@ public class BaseTextManager : MonoBehaviour {
 				return textvalue.Replace ("\\n", "\n");
 			}
 		}
-		return key;
+		return key0;
 	}
 }

@@ -40,11 +40,10 @@ public class Nuage : MonoBehaviour {
 					state = 2;
 			}else if(state == 3)//fade out
 			{
-				// Scale grows here, so the scale check never ends this state; the object stays
-				// alive.
+				// The cloud grows as it fades, and goes once it is transparent.
 				alpha -= 2.5f*Time.deltaTime;
 				scale += 0.3f*Time.deltaTime;
-				if(scale <= 0f)
+				if(alpha <= 0f)
 					Destroy(gameObject);
 			}
 

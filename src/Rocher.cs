@@ -116,7 +116,7 @@ public class Rocher : MonoBehaviour {
 				}
 			}
 			// Cleared after the first frame below the player's top, so that x is only used once.
-			lastXAntiTeleport = -1;
+			lastXAntiTeleport = Mathf.Infinity;
 		}else if (transform.localPosition.y < hautPlayer + 1){//de justesse
 			if ( transform.localPosition.x >  GameManager.Instance.goPlayer.transform.localPosition.x -  GameManager.Instance.goPlayer.transform.localScale.x/2 - 0.5f){
 						if (transform.localPosition.x <  GameManager.Instance.goPlayer.transform.localPosition.x +  GameManager.Instance.goPlayer.transform.localScale.x/2 + 0.5f){

@@ -16,7 +16,7 @@ public class RumbleCam : MonoBehaviour {
 		if (timeShake > 0){
 			timeShake -= Time.deltaTime;
 		}
-		while (timeShake <= 0 && (nShake>0 || vel.x > 0)){
+		while (timeShake <= 0 && (nShake>0 || vel.x > 0 || vel.y > 0)){
 			
 			// Offsets are random within ±vel/2 on each axis.
 			float xPos = -vel.x / 2 + Random.value * vel.x;
@@ -24,11 +24,11 @@ public class RumbleCam : MonoBehaviour {
 			
 			
 			cam.transform.position = new Vector3 (xPos,yPos,-49);
-			// After nShake full-strength steps, the amplitude drops by 0.01 per step until vel.x
-			// reaches 0.
+			// After nShake full-strength steps, the amplitude drops by 0.01 per step until both
+			// reach 0.
 			if (nShake==0){
-				vel.x -= 0.01f;
-				vel.y -= 0.01f;
+				vel.x = Mathf.Max(0, vel.x - 0.01f);
+				vel.y = Mathf.Max(0, vel.y - 0.01f);
 			}else{
 				nShake--;
 			}

@@ -193,7 +193,11 @@ public class SaveManager : MonoBehaviour
 				}
 				
 			}else if(key.StartsWith("achiev")){
-				PlayerPrefs.SetInt(key,nb);
+				if(nb>PlayerPrefs.GetInt(key)){
+					PlayerPrefs.SetInt(key,nb);
+				}else if(nb<PlayerPrefs.GetInt(key)){
+					cloudToSend =true;
+				}
 				
 			}
 			break;

@@ -24,13 +24,14 @@ public class Spawner  {
 	public GameObject Instantiate(){
 		int safeBreak = list.Length;
 		GameObject res = list[cptList];
+		// Taken before the search, so the search does not stop on it.
+		res.active = true;
 		do{
 			safeBreak--;
 			cptList++;
 			if (cptList >= list.Length)
 				cptList = 0;
 		}while(list[cptList].active && safeBreak >= 0);
-		res.active = true;
 		return res;
 	}
 	

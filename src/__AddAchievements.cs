@@ -46,9 +46,9 @@ public class __AddAchievements : MonoBehaviour {
 	/// </summary>
 	private void SplitAchievDesc()
 	{
+		allAchievDescs.Clear();
 		if(string.IsNullOrEmpty(allAchievDesc))
 			return;
-		allAchievDescs.Clear();
 		var split = allAchievDesc.Split("\t".ToCharArray());
 		for(int i = 0;i<split.Length;i++) {
 			if(!string.IsNullOrEmpty(split[i])){
@@ -63,9 +63,9 @@ public class __AddAchievements : MonoBehaviour {
 	
 	private void SplitLeadDesc()
 	{
+		allLeadDescs.Clear();
 		if(string.IsNullOrEmpty(allLeadDesc))
 			return;
-		allLeadDescs.Clear();
 		var split = allLeadDesc.Split("\t".ToCharArray());
 		for(int i = 0;i<split.Length;i++) {
 			if(!string.IsNullOrEmpty(split[i])){

@@ -101,12 +101,12 @@ public class SoundManager : MonoBehaviour {
         }
     }
     
-    public void playFade2Music(SoundType clip, float fade = 0) {
+    public void playFade2Music(SoundType clip, float fade = 1.5f) {
         if (!SaveManager.Instance.music || noSound || !SaveManager.Instance.sfxGame) {
             return;
         }
         timeCur = 0;
-        timeFade = 1.5f;
+        timeFade = fade;
         fade2Music = true;
         listAudio[1].volume = 0;
         listAudio[1].clip = listSound[(int)clip];
@@ -114,12 +114,13 @@ public class SoundManager : MonoBehaviour {
     }
 
     public void stopMusic(float fade = 0) {
-        listAudio[0].Stop();
         listAudio[1].Stop();
         if (fade > 0) { //fade out
             fadeStop = true;
+            timeCur = 0;
             timeFade = fade;
         } else { //normal
+            listAudio[0].Stop();
             if (listAudio[0].clip != null) {
                 listAudio[0].Stop();
             }

@@ -118,6 +118,39 @@ public class GameRuleTests
 	}
 
 	[Fact]
+	public void WhatFellBesideThePaddleIsNotCaughtFromBelowItAndAShakeSettles()
+	{
+		GamePlay.Enter(0, 0);
+		GamePlay.Guard();
+		Harness.Run("touch " + GamePlay.Px(-0.6f, -1.5f));
+		float py = Gm.goPlayer.transform.localPosition.y;
+		Animal lion = GamePlay.Jumpers.Single();
+		Rocher rock = ((GameObject)UnityEngine.Object.Instantiate(Gm.prefabRocher)).GetComponent<Rocher>();
+		rock.setRocher(0);
+		// Below the paddle's top beside it, then under its span far below: the lion falls on, the rock passes.
+		foreach (float[] at in new[] { new[] { 1.5f, py - 0.1f }, new[] { -0.6f, py - 1f } })
+		{
+			lion.transform.localPosition = rock.transform.localPosition = new Vector3(at[0], at[1], 0);
+			lion.vel = new Vector2(0, -1);
+			Harness.Run("wait 0.03");
+		}
+		Assert.True(lion.vel.y < 0);
+		Assert.False(rock == null);
+		Assert.True(Gm.goPlayer.active);
+		// A shake stronger up and down than sideways leaves the camera where it was.
+		RumbleCam.Instance.setRumble(0.1f, 0.3f, 2);
+		Harness.Run("wait 1");
+		Assert.InRange(RumbleCam.Instance.cam.transform.position.y, -0.01f, 0.01f);
+		// A pool whose last free object was just handed out gives one freed after it, not that one again.
+		Spawner pool = new Spawner(Gm.prefabPiece, 2);
+		GameObject first = pool.Instantiate();
+		pool.Instantiate();
+		first.active = false;
+		Assert.Same(first, pool.Instantiate());
+		Assert.Equal(0, Debug.errorCount);
+	}
+
+	[Fact]
 	public void StarsLightAtTwentyFortyFiveAndSeventyThreePercentOfThePieces()
 	{
 		// Level 7-15 counts 184 pieces: stars at 37, 83 and 135; bonuses do not count.

@@ -192,6 +192,12 @@ public class GameTests
 		Assert.True(GamePlay.GuardUntil(1.2f, () => Gm.goAnimals.Count(a => a != null && a.getStatus() == 2) == 2));
 		GamePlay.Catch(13);
 		Assert.True(GamePlay.Count("prefabNuage(Clone)") >= 4);
+		// Below the paddle, the lion bounces off the layer, which fades away.
+		lion.transform.localPosition = new Vector3(GamePlay.Pos(lion).x, -1.95f, 0);
+		lion.vel = new Vector2(0, -1);
+		Harness.Run("wait 0.03");
+		Assert.True(lion.vel.y > 0);
+		Assert.True(GamePlay.GuardUntil(1, () => GamePlay.Count("prefabNuage(Clone)") == 0));
 		GamePlay.Catch(15);
 		Assert.True(Gm.isTempete());
 		Assert.True(GamePlay.GuardUntil(0.5f, () => GamePlay.Count("prefabFeuille(Clone)") > 0 && Gm.spriteBlank2.active));

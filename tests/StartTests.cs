@@ -89,12 +89,14 @@ public class StartTests
 	[Fact]
 	public void CloudMergeKeepsTheHigherValueAndPushesHigherLocalValuesBack()
 	{
-		Harness.Start("scene_loading", "laTune=900", "bestSurvival=7", "lvl_0_0=1");
-		Harness.Cloud("laTune/500", "lvl_0_0/3");
+		Harness.Start("scene_loading", "laTune=900", "bestSurvival=7", "lvl_0_0=1", "achiev5=1");
+		Harness.Cloud("laTune/500", "lvl_0_0/3", "achiev5/0");
 		Harness.Run("wait 2");
 		Assert.Equal(900, PlayerPrefs.GetInt("laTune"));
 		Assert.Equal(3, PlayerPrefs.GetInt("lvl_0_0"));
+		Assert.Equal(1, PlayerPrefs.GetInt("achiev5"));
 		Assert.Contains("laTune/900\n", Harness.CloudText);
+		Assert.Contains("achiev5/1\n", Harness.CloudText);
 		Assert.Contains("bestSurvival/7\n", Harness.CloudText);
 		// Nothing higher locally: nothing is pushed back.
 		Harness.Start("scene_loading", "laTune=500", "bestSurvival=7");

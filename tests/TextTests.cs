@@ -59,6 +59,10 @@ public class TextTests
 			Assert.Equal("no such\nkey", BaseTextManager.GetText("no such\nkey"));
 			Assert.False(BaseTextManager.LoadLanguage("string-none"));
 			Assert.Equal("Last", BaseTextManager.GetText("last"));
+			// A file that ends on its msgstr line keeps that last text.
+			File.WriteAllText(file, "msgid \"last\"\nmsgstr \"Final\"");
+			Assert.True(BaseTextManager.LoadLanguage("string-test"));
+			Assert.Equal("Final", BaseTextManager.GetText("last"));
 		}
 		finally
 		{
