@@ -120,7 +120,6 @@ public class SoundManager : MonoBehaviour {
             timeCur = 0;
             timeFade = fade;
         } else { //normal
-            listAudio[0].Stop();
             if (listAudio[0].clip != null) {
                 listAudio[0].Stop();
             }
