@@ -1,5 +1,5 @@
 using UnityEngine;
-using WorkAround.IO;
+using System.IO;
 
 /// <summary>
 /// Builds store achievement metadata for 50 achievements once on start and writes it to
