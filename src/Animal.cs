@@ -62,9 +62,9 @@ public class Animal : MonoBehaviour
 		if (sprite == null)
 			return;		
 		updateAnim ();		
-		// Animation keeps running in every game state, but timers and physics advance only when
-		// the game status is 0 or 2.
-		if (GameManager.Instance.getStatus () != 0 && GameManager.Instance.getStatus () != 2)
+		// Animation keeps running in every game state, but timers and physics advance only in
+		// GAME and WIN.
+		if (GameManager.Instance.getStatus () != GameManager.Instance.GAME && GameManager.Instance.getStatus () != GameManager.Instance.WIN)
 			return;
 		
 		if (timeAimant > 0)
@@ -187,7 +187,7 @@ public class Animal : MonoBehaviour
 	{
 		if (GameManager.Instance.isFusee () && status == 1) {
 		} else if (status == 1 || status == 2) {
-			if (GameManager.Instance.getStatus () == 2 || GameManager.Instance.getStatus () == 0) {
+			if (GameManager.Instance.getStatus () == GameManager.Instance.WIN || GameManager.Instance.getStatus () == GameManager.Instance.GAME) {
 				Vector3 pos = transform.localPosition;
 				float gravityDiff = gravity;
 				if (typeAnimal == 6 && vel.y < 0)
@@ -278,7 +278,7 @@ public class Animal : MonoBehaviour
 					}
 				}// not null
 			}
-		} else if (GameManager.Instance.getStatus () == 0 && status != 2 && status != -1) {
+		} else if (GameManager.Instance.getStatus () == GameManager.Instance.GAME && status != 2 && status != -1) {
 			//Col Joueur
 			if (GameManager.Instance.goPlayer.active == false)
 				return;

@@ -24,8 +24,8 @@ public class Decor : MonoBehaviour {
 	}
 
 	void Update () {
-		// Only status 0 moves scenery; any other status freezes it in place.
-		if (GameManager.Instance.getStatus() != 0)
+		// Only GAME moves scenery; any other status freezes it in place.
+		if (GameManager.Instance.getStatus() != GameManager.Instance.GAME)
 			return;
 
 		// Speed is re-read each frame so plants follow changes in scroll speed; type 2 layers move

@@ -128,7 +128,7 @@ public class Platform : MonoBehaviour {
 	// Update is called once per frame
 	void Update () 
 	{
-		if (GameManager.Instance.getStatus () != 0) {
+		if (GameManager.Instance.getStatus () != GameManager.Instance.GAME) {
 						return;
 				}
 		updateMove();

@@ -36,7 +36,7 @@ public class Prison : MonoBehaviour {
 			attention.GetComponent<scriptAttention>().del();
 		}
 
-		if(GameManager.Instance.getStatus() == 0)
+		if(GameManager.Instance.getStatus() == GameManager.Instance.GAME)
 		{
 			updateMove();
 		}

@@ -21,9 +21,8 @@ public class scriptBarreFin : MonoBehaviour {
 
     // Update is called once per frame
     void Update() {
-        // Scrolls only while the game status is 0, moving in world y by getDefilSpeed units per
-        // second.
-        if (GameManager.Instance.getStatus() != 0)
+        // Scrolls only in GAME, moving in world y by getDefilSpeed units per second.
+        if (GameManager.Instance.getStatus() != GameManager.Instance.GAME)
             return;
         updateMove();
     }
