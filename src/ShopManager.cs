@@ -98,12 +98,10 @@ public class ShopManager : MonoBehaviour
 		VarsManager2.Instance.listPrixItem = new int[upgradeCount + animalCount];
 		for (int i = upgradeCount - 1; i >= 0; i--)
 		{
-			bool isUpgradeItem = this.gridUpgrades.transform.GetChild(i).gameObject.tag == "itemShop";
-			if (isUpgradeItem)
+			if (this.gridUpgrades.transform.GetChild(i).gameObject.tag == "itemShop")
 			{
 				GameObject upgradeItem = this.gridUpgrades.transform.GetChild(i).gameObject;
-				bool upgradeNotBought = !upgradeItem.GetComponent<Item_shop>().isBuyed;
-				if (upgradeNotBought)
+				if (!upgradeItem.GetComponent<Item_shop>().isBuyed)
 				{
 					VarsManager2.Instance.listPrixItem[priceIndex] = upgradeItem.GetComponent<Item_shop>().prix;
 				}
@@ -116,12 +114,10 @@ public class ShopManager : MonoBehaviour
 		}
 		for (int j = animalCount - 1; j >= 0; j--)
 		{
-			bool isAnimalItem = this.gridAnimals.transform.GetChild(j).gameObject.tag == "itemShop";
-			if (isAnimalItem)
+			if (this.gridAnimals.transform.GetChild(j).gameObject.tag == "itemShop")
 			{
 				GameObject animalItem = this.gridAnimals.transform.GetChild(j).gameObject;
-				bool animalNotBought = !animalItem.GetComponent<Item_shop>().isBuyed;
-				if (animalNotBought)
+				if (!animalItem.GetComponent<Item_shop>().isBuyed)
 				{
 					VarsManager2.Instance.listPrixItem[priceIndex] = animalItem.GetComponent<Item_shop>().prix;
 				}
@@ -137,33 +133,28 @@ public class ShopManager : MonoBehaviour
 	private void Update()
 	{
 		int displayedTune = (int)this.tuneEffect;
-		bool isZero = displayedTune == 0;
-		if (isZero)
+		if (displayedTune == 0)
 		{
-			this.labelTune.text = string.Empty + 0;
+			this.labelTune.text = "0";
 		}
 		else
 		{
 			this.labelTune.text = displayedTune.ToString("#,#");
 		}
-		bool rising = this.tuneEffect < this.tuneEffectObjectif;
-		if (rising)
+		if (this.tuneEffect < this.tuneEffectObjectif)
 		{
 			this.tuneEffect += this.tuneEffectSpeed * Time.deltaTime;
-			bool overshoot = this.tuneEffect > this.tuneEffectObjectif;
-			if (overshoot)
+			if (this.tuneEffect > this.tuneEffectObjectif)
 			{
 				this.tuneEffect = this.tuneEffectObjectif;
 			}
 		}
 		else
 		{
-			bool falling = this.tuneEffect > this.tuneEffectObjectif;
-			if (falling)
+			if (this.tuneEffect > this.tuneEffectObjectif)
 			{
 				this.tuneEffect -= this.tuneEffectSpeed * Time.deltaTime;
-				bool undershoot = this.tuneEffect < this.tuneEffectObjectif;
-				if (undershoot)
+				if (this.tuneEffect < this.tuneEffectObjectif)
 				{
 					this.tuneEffect = this.tuneEffectObjectif;
 				}
@@ -174,24 +165,20 @@ public class ShopManager : MonoBehaviour
 
 	public void updateMoveGrid()
 	{
-		bool movingUp = this.moveGrid < this.moveGridObjectif;
-		if (movingUp)
+		if (this.moveGrid < this.moveGridObjectif)
 		{
 			this.moveGrid += 2100f * Time.deltaTime;
-			bool overshoot = this.moveGrid > this.moveGridObjectif;
-			if (overshoot)
+			if (this.moveGrid > this.moveGridObjectif)
 			{
 				this.moveGrid = this.moveGridObjectif;
 			}
 		}
 		else
 		{
-			bool movingDown = this.moveGrid > this.moveGridObjectif;
-			if (movingDown)
+			if (this.moveGrid > this.moveGridObjectif)
 			{
 				this.moveGrid -= 2100f * Time.deltaTime;
-				bool undershoot = this.moveGrid < this.moveGridObjectif;
-				if (undershoot)
+				if (this.moveGrid < this.moveGridObjectif)
 				{
 					this.moveGrid = this.moveGridObjectif;
 				}
@@ -204,15 +191,14 @@ public class ShopManager : MonoBehaviour
 
 	public void updateLabelTune()
 	{
-		this.tuneEffectObjectif = (float)PlayerPrefs.GetInt("laTune", 0);
+		this.tuneEffectObjectif = PlayerPrefs.GetInt("laTune", 0);
 		this.tuneEffectSpeed = Mathf.Abs(this.tuneEffect - this.tuneEffectObjectif) * 1.2f;
 	}
 
 	public void setGridShop(int panel)
 	{
 		this.boutonInApp.SetActiveRecursively(false);
-		bool isUpgradesPanel = panel == 0;
-		if (isUpgradesPanel)
+		if (panel == 0)
 		{
 			this.moveGridObjectif = -480f;
 			this.selectItem(0);
@@ -227,8 +213,7 @@ public class ShopManager : MonoBehaviour
 		}
 		else
 		{
-			bool isAnimalsPanel = panel == 1;
-			if (isAnimalsPanel)
+			if (panel == 1)
 			{
 				this.moveGridObjectif = 0f;
 				this.selectItem(8);
@@ -286,8 +271,7 @@ public class ShopManager : MonoBehaviour
 		this.instantiateItem(this.gridUpgrades, 6, BaseTextManager.GetText("descrItem6"), (int)(this.priceMultiplicator * 5000f), this.atlasUi, "barre_resistance", 60f, 0f, PlayerPrefs.GetInt("itemShop_" + 6), 4, 2, string.Empty);
 		this.instantiateItem(this.gridUpgrades, 7, BaseTextManager.GetText("descrItem7"), (int)(this.priceMultiplicator * 5000f), this.atlasUi, "barre_longueur", 35f, 0f, PlayerPrefs.GetInt("itemShop_" + 7), 4, 3, string.Empty);
 		this.gridUpgrades.GetComponent<UIGrid>().repositionNow = true;
-		bool notInShop = MenusManager.Instance.currentScreen != MenusManager.Instance.SHOP;
-		if (notInShop)
+		if (MenusManager.Instance.currentScreen != MenusManager.Instance.SHOP)
 		{
 			this.gridUpgrades.SetActiveRecursively(false);
 		}
@@ -301,8 +285,7 @@ public class ShopManager : MonoBehaviour
 		this.instantiateItem(this.gridAnimals, 11, BaseTextManager.GetText("descrItem11"), (int)(this.priceMultiplicator * 10000f), this.atlasGirafe, "Girafe_Idle_1", 110f, -10f, PlayerPrefs.GetInt("itemShop_" + 11), 1, 0, string.Empty);
 		this.instantiateItem(this.gridAnimals, 12, BaseTextManager.GetText("descrItem12"), (int)(this.priceMultiplicator * 10000f), this.atlasPingouin, "Pingouin_Idle_2", 90f, -10f, PlayerPrefs.GetInt("itemShop_" + 12), 1, 0, string.Empty);
 		this.gridAnimals.GetComponent<UIGrid>().repositionNow = true;
-		bool notInShop = MenusManager.Instance.currentScreen != MenusManager.Instance.SHOP;
-		if (notInShop)
+		if (MenusManager.Instance.currentScreen != MenusManager.Instance.SHOP)
 		{
 			this.gridAnimals.SetActiveRecursively(false);
 		}
@@ -315,8 +298,7 @@ public class ShopManager : MonoBehaviour
 		this.instantiateItem(this.gridInApp, 18, BaseTextManager.GetText("descrItem18"), 0, this.atlasPlatforme, "vignette_fruits", 100f, 0f, PlayerPrefs.GetInt("itemShop_" + 18), 1, 0, "com.renrivan.Animals.packFruit");
 		this.instantiateItem(this.gridInApp, 19, BaseTextManager.GetText("descrItem19"), 0, this.atlasPlatforme, "vignette_coffreall", 100f, 0f, PlayerPrefs.GetInt("itemShop_" + 19), 1, 0, "com.renrivan.Animals.packAll");
 		this.gridInApp.GetComponent<UIGrid>().repositionNow = true;
-		bool notInShop = MenusManager.Instance.currentScreen != MenusManager.Instance.SHOP;
-		if (notInShop)
+		if (MenusManager.Instance.currentScreen != MenusManager.Instance.SHOP)
 		{
 			this.gridInApp.SetActiveRecursively(false);
 		}
@@ -334,12 +316,10 @@ public class ShopManager : MonoBehaviour
 	{
 		for (int i = this.gridUpgrades.transform.GetChildCount() - 1; i >= 0; i--)
 		{
-			bool isUpgradeItem = this.gridUpgrades.transform.GetChild(i).gameObject.tag == "itemShop";
-			if (isUpgradeItem)
+			if (this.gridUpgrades.transform.GetChild(i).gameObject.tag == "itemShop")
 			{
 				GameObject upgradeItem = this.gridUpgrades.transform.GetChild(i).gameObject;
-				bool upgradeSelected = upgradeItem.GetComponent<Item_shop>().id == id;
-				if (upgradeSelected)
+				if (upgradeItem.GetComponent<Item_shop>().id == id)
 				{
 					this.laDescription.text = upgradeItem.GetComponent<Item_shop>().description;
 					upgradeItem.GetComponent<Item_shop>().spriteSelect.active = true;
@@ -352,12 +332,10 @@ public class ShopManager : MonoBehaviour
 		}
 		for (int j = this.gridAnimals.transform.GetChildCount() - 1; j >= 0; j--)
 		{
-			bool isAnimalItem = this.gridAnimals.transform.GetChild(j).gameObject.tag == "itemShop";
-			if (isAnimalItem)
+			if (this.gridAnimals.transform.GetChild(j).gameObject.tag == "itemShop")
 			{
 				GameObject animalItem = this.gridAnimals.transform.GetChild(j).gameObject;
-				bool animalSelected = animalItem.GetComponent<Item_shop>().id == id;
-				if (animalSelected)
+				if (animalItem.GetComponent<Item_shop>().id == id)
 				{
 					this.laDescription.text = animalItem.GetComponent<Item_shop>().description;
 					animalItem.GetComponent<Item_shop>().spriteSelect.active = true;
@@ -370,12 +348,10 @@ public class ShopManager : MonoBehaviour
 		}
 		for (int k = this.gridInApp.transform.GetChildCount() - 1; k >= 0; k--)
 		{
-			bool isInAppItem = this.gridInApp.transform.GetChild(k).gameObject.tag == "itemShop";
-			if (isInAppItem)
+			if (this.gridInApp.transform.GetChild(k).gameObject.tag == "itemShop")
 			{
 				GameObject inAppItem = this.gridInApp.transform.GetChild(k).gameObject;
-				bool inAppSelected = inAppItem.GetComponent<Item_shop>().id == id;
-				if (inAppSelected)
+				if (inAppItem.GetComponent<Item_shop>().id == id)
 				{
 					this.laDescription.text = inAppItem.GetComponent<Item_shop>().description;
 					inAppItem.GetComponent<Item_shop>().spriteSelect.active = true;
@@ -392,8 +368,7 @@ public class ShopManager : MonoBehaviour
 	{
 		for (int i = this.gridUpgrades.transform.GetChildCount() - 1; i >= 0; i--)
 		{
-			bool isUpgradeItem = this.gridUpgrades.transform.GetChild(i).gameObject.tag == "itemShop";
-			if (isUpgradeItem)
+			if (this.gridUpgrades.transform.GetChild(i).gameObject.tag == "itemShop")
 			{
 				GameObject upgradeItem = this.gridUpgrades.transform.GetChild(i).gameObject;
 				upgradeItem.GetComponent<Item_shop>().updateState(PlayerPrefs.GetInt("itemShop_" + upgradeItem.GetComponent<Item_shop>().id));
@@ -401,8 +376,7 @@ public class ShopManager : MonoBehaviour
 		}
 		for (int j = this.gridAnimals.transform.GetChildCount() - 1; j >= 0; j--)
 		{
-			bool isAnimalItem = this.gridAnimals.transform.GetChild(j).gameObject.tag == "itemShop";
-			if (isAnimalItem)
+			if (this.gridAnimals.transform.GetChild(j).gameObject.tag == "itemShop")
 			{
 				GameObject animalItem = this.gridAnimals.transform.GetChild(j).gameObject;
 				animalItem.GetComponent<Item_shop>().updateState(PlayerPrefs.GetInt("itemShop_" + animalItem.GetComponent<Item_shop>().id));
@@ -410,8 +384,7 @@ public class ShopManager : MonoBehaviour
 		}
 		for (int k = this.gridInApp.transform.GetChildCount() - 1; k >= 0; k--)
 		{
-			bool isInAppItem = this.gridInApp.transform.GetChild(k).gameObject.tag == "itemShop";
-			if (isInAppItem)
+			if (this.gridInApp.transform.GetChild(k).gameObject.tag == "itemShop")
 			{
 				GameObject inAppItem = this.gridInApp.transform.GetChild(k).gameObject;
 				inAppItem.GetComponent<Item_shop>().updateState(PlayerPrefs.GetInt("itemShop_" + inAppItem.GetComponent<Item_shop>().id));
@@ -422,11 +395,9 @@ public class ShopManager : MonoBehaviour
 
 	public void buyItem(int id, int prix, int state, Item_shop item)
 	{
-		bool isCoinItem = id < 16;
-		if (isCoinItem)
+		if (id < 16)
 		{
-			bool canAfford = PlayerPrefs.GetInt("laTune") >= prix;
-			if (canAfford)
+			if (PlayerPrefs.GetInt("laTune") >= prix)
 			{
 				SoundManager.Instance.playSound(SoundType.Buy);
 				PluginScript.Instance.track("/shop/buy/" + id);
@@ -445,75 +416,64 @@ public class ShopManager : MonoBehaviour
 			this.updateLabelTune();
 			this.refreshItems();
 			this.selectItem(id);
-			bool isPanda = id == 8;
-			if (isPanda)
+			if (id == 8)
 			{
 				MenusManager.Instance.panelAchiev.SetActiveRecursively(true);
 				MenusManager.Instance.panelAchiev.GetComponent<AchievViewer>().setAchiev(19);
 				PlayerPrefs.SetInt("selectedAni", id - 6);
 			}
-			bool isElephant = id == 9;
-			if (isElephant)
+			if (id == 9)
 			{
 				MenusManager.Instance.panelAchiev.SetActiveRecursively(true);
 				MenusManager.Instance.panelAchiev.GetComponent<AchievViewer>().setAchiev(16);
 				PlayerPrefs.SetInt("selectedAni", id - 6);
 			}
-			bool isPanther = id == 10;
-			if (isPanther)
+			if (id == 10)
 			{
 				MenusManager.Instance.panelAchiev.SetActiveRecursively(true);
 				MenusManager.Instance.panelAchiev.GetComponent<AchievViewer>().setAchiev(15);
 				PlayerPrefs.SetInt("selectedAni", id - 6);
 			}
-			bool isGirafe = id == 11;
-			if (isGirafe)
+			if (id == 11)
 			{
 				MenusManager.Instance.panelAchiev.SetActiveRecursively(true);
 				MenusManager.Instance.panelAchiev.GetComponent<AchievViewer>().setAchiev(17);
 				PlayerPrefs.SetInt("selectedAni", id - 6);
 			}
-			bool isPingouin = id == 12;
-			if (isPingouin)
+			if (id == 12)
 			{
 				MenusManager.Instance.panelAchiev.SetActiveRecursively(true);
 				MenusManager.Instance.panelAchiev.GetComponent<AchievViewer>().setAchiev(18);
 				PlayerPrefs.SetInt("selectedAni", id - 6);
 			}
 			PlayerPrefs.Save();
-			bool firstCollectiblesBought = PlayerPrefs.GetInt("itemShop_0") == 2 && PlayerPrefs.GetInt("itemShop_1") == 2 && PlayerPrefs.GetInt("itemShop_2") == 2 && PlayerPrefs.GetInt("itemShop_3") == 2;
-			if (firstCollectiblesBought)
+			if (PlayerPrefs.GetInt("itemShop_0") == 2 && PlayerPrefs.GetInt("itemShop_1") == 2 && PlayerPrefs.GetInt("itemShop_2") == 2 && PlayerPrefs.GetInt("itemShop_3") == 2)
 			{
 				MenusManager.Instance.panelAchiev.SetActiveRecursively(true);
 				MenusManager.Instance.panelAchiev.GetComponent<AchievViewer>().setAchiev(2);
 			}
-			bool lastCollectiblesBought = PlayerPrefs.GetInt("itemShop_4") == 2 && PlayerPrefs.GetInt("itemShop_5") == 2;
-			if (lastCollectiblesBought)
+			if (PlayerPrefs.GetInt("itemShop_4") == 2 && PlayerPrefs.GetInt("itemShop_5") == 2)
 			{
 				MenusManager.Instance.panelAchiev.SetActiveRecursively(true);
 				MenusManager.Instance.panelAchiev.GetComponent<AchievViewer>().setAchiev(3);
 			}
-			bool achievementMissing = !PlayerPrefs.HasKey("achiev39");
-			if (achievementMissing)
+			if (!PlayerPrefs.HasKey("achiev39"))
 			{
 				bool allItemsKnown = true;
 				for (int i = 0; i <= 12; i++)
 				{
-					bool keyMissing = !PlayerPrefs.HasKey("itemShop_" + i);
-					if (keyMissing)
+					if (!PlayerPrefs.HasKey("itemShop_" + i))
 					{
 						allItemsKnown = false;
 					}
 				}
-				bool grantAchievement = allItemsKnown == true;
-				if (grantAchievement)
+				if (allItemsKnown)
 				{
 					MenusManager.Instance.panelAchiev.SetActiveRecursively(true);
 					MenusManager.Instance.panelAchiev.GetComponent<AchievViewer>().setAchiev(39);
 				}
 			}
-			bool isPlatformUpgrade = id == 6 || id == 7;
-			if (isPlatformUpgrade)
+			if (id == 6 || id == 7)
 			{
 				MenusManager.Instance.panelAchiev.SetActiveRecursively(true);
 				int achievementId = 3 + Mathf.Abs(id - 7) * 4 + PlayerPrefs.GetInt("itemShop_" + id);
@@ -522,8 +482,7 @@ public class ShopManager : MonoBehaviour
 		}
 		else
 		{
-			bool isInAppItem = id >= 16;
-			if (isInAppItem)
+			if (id >= 16)
 			{
 				switch (id)
 				{
@@ -546,14 +505,12 @@ public class ShopManager : MonoBehaviour
 
 	public void OnInApp(bool buy, PluginProps.InAppType type, string identifier)
 	{
-		bool bought = buy;
-		if (bought)
+		if (buy)
 		{
 			int selectedId = 0;
 			PluginScript.Instance.track("/shop/buyInApp/" + identifier);
 			SoundManager.Instance.playSound(SoundType.Buy);
-			bool animalPack = identifier.Equals("com.renrivan.Animals.packAni") || identifier.Equals("com.renrivan.Animals.packAll");
-			if (animalPack)
+			if (identifier.Equals("com.renrivan.Animals.packAni") || identifier.Equals("com.renrivan.Animals.packAll"))
 			{
 				selectedId = 16;
 				PlayerPrefs.SetInt("itemShop_" + selectedId, 1);
@@ -578,8 +535,7 @@ public class ShopManager : MonoBehaviour
 				PlayerPrefs.SetInt("achiev45", 1);
 				PlayerPrefs.SetInt("achiev46", 1);
 			}
-			bool platformPack = identifier.Equals("com.renrivan.Animals.packPlatform") || identifier.Equals("com.renrivan.Animals.packAll");
-			if (platformPack)
+			if (identifier.Equals("com.renrivan.Animals.packPlatform") || identifier.Equals("com.renrivan.Animals.packAll"))
 			{
 				selectedId = 17;
 				PlayerPrefs.SetInt("itemShop_" + selectedId, 1);
@@ -594,8 +550,7 @@ public class ShopManager : MonoBehaviour
 				PlayerPrefs.SetInt("achiev10", 1);
 				PlayerPrefs.SetInt("achiev11", 1);
 			}
-			bool fruitPack = identifier.Equals("com.renrivan.Animals.packFruit") || identifier.Equals("com.renrivan.Animals.packAll");
-			if (fruitPack)
+			if (identifier.Equals("com.renrivan.Animals.packFruit") || identifier.Equals("com.renrivan.Animals.packAll"))
 			{
 				selectedId = 18;
 				PlayerPrefs.SetInt("itemShop_" + selectedId, 1);
@@ -608,8 +563,7 @@ public class ShopManager : MonoBehaviour
 				PlayerPrefs.SetInt("achiev2", 1);
 				PlayerPrefs.SetInt("achiev3", 1);
 			}
-			bool fullPack = identifier.Equals("com.renrivan.Animals.packAll");
-			if (fullPack)
+			if (identifier.Equals("com.renrivan.Animals.packAll"))
 			{
 				PlayerPrefs.SetInt("itemShop_" + 19, 1);
 			}
@@ -629,12 +583,10 @@ public class ShopManager : MonoBehaviour
 	{
 		for (int i = this.gridInApp.transform.GetChildCount() - 1; i >= 0; i--)
 		{
-			bool isInAppItem = this.gridInApp.transform.GetChild(i).gameObject.tag == "itemShop";
-			if (isInAppItem)
+			if (this.gridInApp.transform.GetChild(i).gameObject.tag == "itemShop")
 			{
 				GameObject inAppItem = this.gridInApp.transform.GetChild(i).gameObject;
-				bool matchesProduct = inAppItem.GetComponent<Item_shop>().identifier.Equals(identifier) && inAppItem.GetComponent<Item_shop>().labelBuy != null;
-				if (matchesProduct)
+				if (inAppItem.GetComponent<Item_shop>().identifier.Equals(identifier) && inAppItem.GetComponent<Item_shop>().labelBuy != null)
 				{
 					inAppItem.GetComponent<Item_shop>().labelBuy.GetComponent<UILabel>().text = price;
 				}
@@ -646,8 +598,7 @@ public class ShopManager : MonoBehaviour
 	{
 		for (int i = this.gridUpgrades.transform.GetChildCount() - 1; i >= 0; i--)
 		{
-			bool isUpgradeItem = this.gridUpgrades.transform.GetChild(i).gameObject.tag == "itemShop";
-			if (isUpgradeItem)
+			if (this.gridUpgrades.transform.GetChild(i).gameObject.tag == "itemShop")
 			{
 				GameObject upgradeItem = this.gridUpgrades.transform.GetChild(i).gameObject;
 				this.gridUpgrades.transform.GetChild(i).parent = null;
@@ -656,8 +607,7 @@ public class ShopManager : MonoBehaviour
 		}
 		for (int j = this.gridAnimals.transform.GetChildCount() - 1; j >= 0; j--)
 		{
-			bool isAnimalItem = this.gridAnimals.transform.GetChild(j).gameObject.tag == "itemShop";
-			if (isAnimalItem)
+			if (this.gridAnimals.transform.GetChild(j).gameObject.tag == "itemShop")
 			{
 				GameObject animalItem = this.gridAnimals.transform.GetChild(j).gameObject;
 				this.gridAnimals.transform.GetChild(j).parent = null;
@@ -666,8 +616,7 @@ public class ShopManager : MonoBehaviour
 		}
 		for (int k = this.gridInApp.transform.GetChildCount() - 1; k >= 0; k--)
 		{
-			bool isInAppItem = this.gridInApp.transform.GetChild(k).gameObject.tag == "itemShop";
-			if (isInAppItem)
+			if (this.gridInApp.transform.GetChild(k).gameObject.tag == "itemShop")
 			{
 				GameObject inAppItem = this.gridInApp.transform.GetChild(k).gameObject;
 				this.gridInApp.transform.GetChild(k).parent = null;
