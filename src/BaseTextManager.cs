@@ -110,7 +110,7 @@ public class BaseTextManager : MonoBehaviour {
 	
 	public static bool LoadLanguage(string filename) {
 		_filename = filename;
-		BaseTextManager tmpinstance=GetInstance();
+		GetInstance();
 		// A null file name clears the table, so every later lookup returns its key unchanged.
 		if (filename == null) {
 			textTable = null;
@@ -199,7 +199,7 @@ public class BaseTextManager : MonoBehaviour {
 		// passed in.
 		string key = key0.Replace ("\n", "\\n");
 		
-		BaseTextManager tmpinstance=GetInstance();
+		GetInstance();
 		
 		if (key != null && textTable != null && textTable.ContainsKey(key)) {
 			
@@ -217,7 +217,7 @@ public class BaseTextManager : MonoBehaviour {
 	{
 		string key = key0.Replace ("\n", "\\n");
 
-		BaseTextManager tmpinstance=GetInstance();
+		GetInstance();
 
 		if (key != null && textTable != null && textTable.ContainsKey(key)) {		
 			string textvalue = (string)textTable [key];

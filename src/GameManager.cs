@@ -175,7 +175,6 @@ public class GameManager : MonoBehaviour
 	private int cptCollected;
 	private bool barreFinOk;
 
-	private float tmpFloat;
 	private bool achievSurvival1 = false;
 	private bool achievSurvival2 = false;
 	private bool achievSurvival3 = false;
@@ -1239,8 +1238,7 @@ public bool mmusiaIsOpen=false;
 	}
 
 	public void computeLimWorld() {
-		float limite = Mathf.Abs(Camera.main.ScreenToWorldPoint(new Vector3(0, 0, 0)).x);
-		limMonde = limite;
+		limMonde = Mathf.Abs(Camera.main.ScreenToWorldPoint(new Vector3(0, 0, 0)).x);
 		limMondeV = Mathf.Abs(Camera.main.ScreenToWorldPoint(new Vector3(0, Camera.main.pixelHeight, 0)).y);
 		// Screens 480 pixels tall or shorter drop the first decor layer.
 		if(Camera.main.pixelHeight<=480) {
@@ -1314,17 +1312,17 @@ public bool mmusiaIsOpen=false;
 	/// still moves past the end.
 	/// </summary>
 	public float getDefilSpeed() {
-		tmpFloat=defilSpeed;
+		float speed=defilSpeed;
 		if(modeSurvival) {
-			tmpFloat *= 1.3f;
+			speed *= 1.3f;
 		}
 		if(tempsFusee>0) {
-			return tmpFloat*5;
+			return speed*5;
 		}
 		if( ( scrollYdone >= itemsBook[levelIndexCount-1].getPosY()+4 && !modeSurvival) || nextStatus!=-1) {
 			return 0;
 		}
-		return tmpFloat;
+		return speed;
 	}
 
 	public void setAJouerAvecDesAnimaux() {
@@ -1538,7 +1536,7 @@ public bool mmusiaIsOpen=false;
 	private void updateEtoile() {
 		// Collected share of all collectibles in the level. Each call adds at most one star, so a
 		// jump past several thresholds is shown over consecutive frames.
-		float pourcentage = ((float)collected/(float)cptCollected);
+		float pourcentage = (float)collected/cptCollected;
 		if(pourcentage >=0.2f && etoile<1) {
 			etoile++;
 			goStarA.GetComponent<EffetStar>().goStar();
@@ -1591,9 +1589,9 @@ public bool mmusiaIsOpen=false;
 		
 		bool doRecord;
 		// The record is kept rounded to 0.1 so it matches the one-decimal distance shown.
-		if (PlayerPrefs.GetFloat("bestDistance") < (float)Math.Round((double)distanceSurvival, 1))
+		if (PlayerPrefs.GetFloat("bestDistance") < (float)Math.Round(distanceSurvival, 1))
 		{
-			PlayerPrefs.SetFloat("bestDistance", (float)Math.Round((double)distanceSurvival, 1));
+			PlayerPrefs.SetFloat("bestDistance", (float)Math.Round(distanceSurvival, 1));
 			doRecord=true;
 		} else {
 			doRecord = false;

@@ -67,8 +67,7 @@ public class LoadingManager : MonoBehaviour {
 			if(petitPoint>3){
 				petitPoint = 0;	
 			}
-			labelLoading.text = "";
-			labelLoading.text += BaseTextManager.GetText("loading");
+			labelLoading.text = BaseTextManager.GetText("loading");
 			for(int i = 0 ; i<petitPoint ; i++){
 				labelLoading.text+=".";
 			}

@@ -587,8 +587,7 @@ public class MenusManager : MonoBehaviour {
 		SoundManager.Instance.playSound(SoundType.Bouton);
 		
 		// The localized "Share" text holds %1s for the app name and %2s for the share link.
-		string content="Share";
-		content=BaseTextManager.GetText(content);
+		string content=BaseTextManager.GetText("Share");
 		content=content.Replace("%1s",BaseTextManager.GetText("app_name"));
 		content=content.Replace("%2s",PluginScript.Instance.googlshare);
 		

@@ -82,14 +82,13 @@ public class Particule : MonoBehaviour {
 			scale = 20 + Random.value*20;
 			initScale = scale;
 			transform.localScale = new Vector3(scale, scale, 0);
-			float angle = angle_;
 			float power = 150+Random.value*50f;
 			// Speed 150 to 200 in the direction angle_ in degrees, with no gravity.
-			vel = new Vector2(Mathf.Cos(Mathf.Deg2Rad*angle)*power, Mathf.Sin(Mathf.Deg2Rad*angle)*power);
+			vel = new Vector2(Mathf.Cos(Mathf.Deg2Rad*angle_)*power, Mathf.Sin(Mathf.Deg2Rad*angle_)*power);
 		}
 
 		// Set after reparenting so the position is local to papa.
-		transform.localPosition = new Vector3(x, y, 0f);//placÃ©
+		transform.localPosition = new Vector3(x, y, 0f);//placé
 	}
 	#endregion
 }

@@ -133,10 +133,10 @@ public class SaveManager : MonoBehaviour
 	}
 	
 	public void load(){
-		_music = (PlayerPrefs.GetInt("music",1)==1)?true:false;
-		_sound = (PlayerPrefs.GetInt("sound",1)==1)?true:false;
-		_vibration = (PlayerPrefs.GetInt("vibration",0)==1)?true:false;
-		_sfxGame = (PlayerPrefs.GetInt("sfxGame",1)==1)?true:false;
+		_music = PlayerPrefs.GetInt("music",1)==1;
+		_sound = PlayerPrefs.GetInt("sound",1)==1;
+		_vibration = PlayerPrefs.GetInt("vibration",0)==1;
+		_sfxGame = PlayerPrefs.GetInt("sfxGame",1)==1;
 	}
 	
 	/// <summary>
