@@ -31,7 +31,7 @@ public class LevelsLoader : MonoBehaviour {
 	public void loadItem(){
 		isLoaded=false;
 		int i;
-		int resetNumber =0;
+		int nbEtoile =0;
 		// Walks children from last to first because each is detached while looping; counting
 		// upward would skip the one after each removal.
 		for (int k=grid.transform.GetChildCount() -1 ; k >= 0 ; k--) {
@@ -75,7 +75,7 @@ public class LevelsLoader : MonoBehaviour {
 			// Only positive results add to the star total, so locked (-2) and open (-1) levels
 			// count as zero.
 			if(result>0){
-				resetNumber+=result;
+				nbEtoile+=result;
 			}
 			
 		}
@@ -87,7 +87,7 @@ public class LevelsLoader : MonoBehaviour {
 		
 		labelWorld.text = BaseTextManager.GetText("world")+" "+(world+1);
 		// Twenty levels at up to three stars each gives the 60.
-		labelNbEtoile.text = resetNumber+"/60";
+		labelNbEtoile.text = nbEtoile+"/60";
 		
 		grid.GetComponent<UIGrid>().repositionNow = true;
 		

@@ -27,8 +27,8 @@ public class LoadingManager : MonoBehaviour {
 		petitPoint = 2;	
 		
 		// Random.value can return 1.0, so this gives 0 to 12, thirteen possible tip keys.
-		int level = (int)(Random.value * 12);
-		labelTips.text = BaseTextManager.GetText("tips"+level);
+		int tip = (int)(Random.value * 12);
+		labelTips.text = BaseTextManager.GetText("tips"+tip);
 	}
 	
 	void loadAnimal(){

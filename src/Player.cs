@@ -44,7 +44,7 @@ public class Player : MonoBehaviour {
 		// takes N+1 rock hits.
 		bordLevel = PlayerPrefs.GetInt ("itemShop_6", 0);
 
-		float scale;
+		float ratio;
 		float size = 0.4f;
 
 		// Width grows 5% of limMonde per "itemShop_7" level over a 22% base, e.g. limMonde 3 with
@@ -63,9 +63,9 @@ public class Player : MonoBehaviour {
 		bordLeftSprite.spriteName = "bordD_"+(bordLevel+1);
 		bordLeftSprite.depth = 2;
 		bordLeftSprite.MakePixelPerfect ();
-		scale = bordLeftSprite.transform.localScale.x / bordLeftSprite.transform.localScale.y;
+		ratio = bordLeftSprite.transform.localScale.x / bordLeftSprite.transform.localScale.y;
 		// The negative x mirrors the left border art.
-		bordLeftSprite.transform.localScale = new Vector3(-1*size*scale, size, bordLeftSprite.transform.localScale.z);
+		bordLeftSprite.transform.localScale = new Vector3(-1*size*ratio, size, bordLeftSprite.transform.localScale.z);
 
 		b = Instantiate (bord, new Vector3 (0,0,0), Quaternion.identity) as GameObject;
 		bordRightSprite = b.GetComponent<UISprite>();
@@ -73,8 +73,8 @@ public class Player : MonoBehaviour {
 		bordRightSprite.spriteName = "bordD_"+(bordLevel+1);
 		bordRightSprite.depth = 2;
 		bordRightSprite.MakePixelPerfect ();
-		scale = bordRightSprite.transform.localScale.x / bordRightSprite.transform.localScale.y;
-		bordRightSprite.transform.localScale = new Vector3(size*scale, size, bordRightSprite.transform.localScale.z);
+		ratio = bordRightSprite.transform.localScale.x / bordRightSprite.transform.localScale.y;
+		bordRightSprite.transform.localScale = new Vector3(size*ratio, size, bordRightSprite.transform.localScale.z);
 
 		glaceInt = 0;
 
@@ -241,7 +241,7 @@ public class Player : MonoBehaviour {
 		if(glaceInt == 0)
 		{
 			
-			float scale;
+			float ratio;
 			float size = 0.4f;
 
 			GameObject b = Instantiate (bord, new Vector3 (0,0,0), Quaternion.identity) as GameObject;
@@ -250,8 +250,8 @@ public class Player : MonoBehaviour {
 			bordLeftGlaceSprite.spriteName = "bordD_glace";
 			bordLeftGlaceSprite.depth = 4;
 			bordLeftGlaceSprite.MakePixelPerfect ();
-			scale = bordLeftGlaceSprite.transform.localScale.x / bordLeftGlaceSprite.transform.localScale.y;
-			bordLeftGlaceSprite.transform.localScale = new Vector3(-1*size*scale, size, bordLeftGlaceSprite.transform.localScale.z);
+			ratio = bordLeftGlaceSprite.transform.localScale.x / bordLeftGlaceSprite.transform.localScale.y;
+			bordLeftGlaceSprite.transform.localScale = new Vector3(-1*size*ratio, size, bordLeftGlaceSprite.transform.localScale.z);
 			
 			b = Instantiate (bord, new Vector3 (0,0,0), Quaternion.identity) as GameObject;
 			playerGlaceSprite = b.GetComponent<UISprite>();
@@ -266,8 +266,8 @@ public class Player : MonoBehaviour {
 			bordRightGlaceSprite.spriteName = "bordD_glace";
 			bordRightGlaceSprite.depth = 4;
 			bordRightGlaceSprite.MakePixelPerfect ();
-			scale = bordRightGlaceSprite.transform.localScale.x / bordRightGlaceSprite.transform.localScale.y;
-			bordRightGlaceSprite.transform.localScale = new Vector3(size*scale, size, bordRightGlaceSprite.transform.localScale.z);
+			ratio = bordRightGlaceSprite.transform.localScale.x / bordRightGlaceSprite.transform.localScale.y;
+			bordRightGlaceSprite.transform.localScale = new Vector3(size*ratio, size, bordRightGlaceSprite.transform.localScale.z);
 			
 			bordFollow();
 		}

@@ -20,12 +20,12 @@ public class Progresseur : MonoBehaviour {
 		barre = Instantiate( prefabBarre, new Vector3(0,0,0), Quaternion.identity) as GameObject;
 		barre.GetComponent<UISprite>().transform.parent = GameManager.Instance.panelA.transform;
 		barre.GetComponent<UISprite>().depth = 0;
-		float sign = 0.18f;
+		float width = 0.18f;
 		barre.GetComponent<UISprite>().MakePixelPerfect();
 		// The ratio is taken after MakePixelPerfect so the fixed width below keeps the sprite's
 		// native aspect.
 		float ratio = barre.GetComponent<UISprite>().transform.localScale.y/barre.GetComponent<UISprite>().transform.localScale.x;
-		barre.GetComponent<UISprite>().transform.localScale = new Vector3(sign,sign*ratio, barre.GetComponent<UISprite>().transform.localScale.z );
+		barre.GetComponent<UISprite>().transform.localScale = new Vector3(width,width*ratio, barre.GetComponent<UISprite>().transform.localScale.z );
 		if (GameManager.Instance.modeSurvival){
 			barre.GetComponent<UISprite>().spriteName = "barre_progression_survival";
 			// In survival mode the bar is lowered by 8% of the vertical world half-height;
@@ -40,10 +40,10 @@ public class Progresseur : MonoBehaviour {
 		curseur = Instantiate( prefabCurseur, new Vector3(0,0,0), Quaternion.identity) as GameObject;
 		curseur.GetComponent<UISprite>().transform.parent = GameManager.Instance.panelA.transform;
 			curseur.GetComponent<UISprite>().depth = 0;
-		sign = 0.25f;
+		width = 0.25f;
 		curseur.GetComponent<UISprite>().MakePixelPerfect();
 		ratio = curseur.GetComponent<UISprite>().transform.localScale.y/curseur.GetComponent<UISprite>().transform.localScale.x;
-		curseur.GetComponent<UISprite>().transform.localScale = new Vector3(sign,sign*ratio, curseur.GetComponent<UISprite>().transform.localScale.z );
+		curseur.GetComponent<UISprite>().transform.localScale = new Vector3(width,width*ratio, curseur.GetComponent<UISprite>().transform.localScale.z );
 	}
 	/// <summary>
 	/// p is expected in 0..1: 0 puts the cursor 48% of the bar height below its centre, 1 puts it

@@ -143,11 +143,11 @@ public class Rocher : MonoBehaviour {
 			sprite.spriteName = "pic";
 		}
 		gameObject.transform.parent = GameManager.Instance.panelB.transform;
-		float sign = 1f;
+		float size = 1f;
 		sprite.MakePixelPerfect();
 		// Height is fixed at 1 and width follows the sprite's native aspect ratio.
 		float ratio = sprite.transform.localScale.x/sprite.transform.localScale.y;
-		transform.localScale = new Vector3 (sign*ratio, sign, transform.localScale.z);
+		transform.localScale = new Vector3 (size*ratio, size, transform.localScale.z);
 		
 		deJustesse = false;
 		

@@ -28,7 +28,7 @@ public class scriptBarreFin : MonoBehaviour {
     }
 
     protected void updateMove() {
-        float opredY = transform.position.y + GameManager.Instance.getDefilSpeed() * Time.deltaTime;
-        transform.position = new Vector3(transform.position.x, opredY, transform.position.z);
+        float newY = transform.position.y + GameManager.Instance.getDefilSpeed() * Time.deltaTime;
+        transform.position = new Vector3(transform.position.x, newY, transform.position.z);
     }
 }
