@@ -6,7 +6,7 @@ using UnityEngine;
 using Utils;
 using Xunit;
 
-// The rules jobs 13 to 21 rest on: the level pack, what its ids spawn, stars, ends, survival, chests.
+// The rules the game scene rests on: the level pack, what its ids spawn, stars, ends, survival, chests.
 public class GameRuleTests
 {
 	static GameManager Gm { get { return GameManager.Instance; } }

@@ -104,7 +104,7 @@ public static class GamePlay
 	}
 }
 
-// Jobs 13 to 21: the game scene, driven as a player does.
+// The game scene, driven as a player does.
 public class GameTests
 {
 	static GameManager Gm { get { return GameManager.Instance; } }

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 2 to 6, 9 and 10: the home screen, settings, back and quit, modes, levels and achievements.
+// The home screen, settings, back and quit, modes, levels and achievements.
 public class MenuTests
 {
 	static bool Active(string name) { return Harness.Obj(name).activeInHierarchy; }

@@ -2,7 +2,7 @@ using AndroidPlugin.Inapp;
 using UnityEngine;
 using Xunit;
 
-// Jobs 7 and 8: the shop, bought with coins or through the billing stand-in.
+// The shop, bought with coins or through the billing stand-in.
 public class ShopTests
 {
 	static void Go(string button)

@@ -4,7 +4,7 @@ using AndroidPlugin.Inapp;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1, 11, 12 and 24: the start, the loading screen, the cloud save and the plugin's callbacks.
+// The start, the loading screen, the cloud save and the plugin's callbacks.
 public class StartTests
 {
 	static float Scale(string name) { return Harness.Obj(name).transform.localScale.x; }

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Job 22 and the language file's parse: texts in the system's language, fonts by language.
+// The language file's parse: texts in the system's language, fonts by language.
 public class TextTests
 {
 	[Fact]

@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// Jobs 25 to 27: the developer's tools in scene_tools.
+// The developer's tools in scene_tools.
 public class ToolsTests
 {
 	[Fact]
