@@ -948,21 +948,21 @@ public bool mmusiaIsOpen=false;
 						}
 						// Convert the ASCII digit to an item type. Shop-locked types 6 and 7, and
 						// 8, which needs both 6 and 7 unlocked, fall back to type 1.
-						int sprit = paterns[id][i]-48;
+						int typeItem = paterns[id][i]-48;
 
-						if(sprit == 6 && !itemShop_4) {
-							sprit = 1;
+						if(typeItem == 6 && !itemShop_4) {
+							typeItem = 1;
 						}
-						if(sprit == 7 && !itemShop_5) {
-							sprit = 1;
+						if(typeItem == 7 && !itemShop_5) {
+							typeItem = 1;
 						}
-						if(sprit == 8) {
+						if(typeItem == 8) {
 							if(!itemShop_4 || !itemShop_5) {
-								sprit = 1;
+								typeItem = 1;
 							}
 						}
 						if(!aFond) {
-							spawnItem.Instantiate().GetComponent<Item>().setType( sprit, posX + 0.27f*px, posY + 0.27f*py);
+							spawnItem.Instantiate().GetComponent<Item>().setType( typeItem, posX + 0.27f*px, posY + 0.27f*py);
 						}
 						px++;
 					} else if(paterns[id][i].Equals('/')) {
